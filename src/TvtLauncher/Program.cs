@@ -24,11 +24,10 @@ namespace TvtLauncher {
         if (stream == null) {
           return null;
         }
-        var array = new Byte[stream.Length];
-        // A single Read may return fewer bytes than requested; the rest of the array then stays
-        // zero.
-        stream.Read(array, 0, array.Length);
-        return Assembly.Load(array);
+        using (var array = new System.IO.MemoryStream()) {
+          stream.CopyTo(array);
+          return Assembly.Load(array.ToArray());
+        }
       }
     }
   }
