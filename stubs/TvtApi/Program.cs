@@ -19,18 +19,19 @@ namespace TvtApi {
       var listener = new HttpListener();
       var prefix = args[0].TrimEnd('/') + "/";
       listener.Prefixes.Add(prefix);
+      var basePath = new Uri(prefix).AbsolutePath;
       listener.Start();
       Console.WriteLine("Listening on " + args[0]);
       while (true) {
         var context = listener.GetContext();
-        var path = context.Request.Url.AbsolutePath.Substring(new Uri(prefix).AbsolutePath.Length);
+        var call = context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath.Substring(basePath.Length);
         try {
-          Answer(context, context.Request.HttpMethod + " " + path, data);
+          Answer(context, call, data);
         } catch (Exception e) {
           Console.WriteLine(e);
           context.Response.StatusCode = 500;
         }
-        Console.WriteLine(context.Request.HttpMethod + " " + path + " -> " + context.Response.StatusCode);
+        Console.WriteLine(call + " -> " + context.Response.StatusCode);
         context.Response.Close();
       }
     }
