@@ -18,7 +18,7 @@ namespace TvtLauncher {
           tvt.SetValue("", "URL:TVT Launcher");
           tvt.SetValue("EditFlags", 0x210000, RegistryValueKind.DWord);
           using (var defaultIcon = tvt.CreateSubKey("DefaultIcon")) {
-            defaultIcon.SetValue("", "\"" + launcher + ",1\"");
+            defaultIcon.SetValue("", "\"" + launcher + "\",1");
             // This empty value is what marks the key as a URL protocol handler.
             tvt.SetValue("URL Protocol", "");
             using (var shell = tvt.CreateSubKey("shell")) {

@@ -13,6 +13,9 @@ namespace TvtLauncher.Tests {
       using (var command = Registry.ClassesRoot.OpenSubKey(@"tvt\shell\open\command")) {
         Assert.Equal(AppUtil.Quote(AppUtil.GetProcessFile()) + " -local \"C:\\Program Files\\TVT\\TVT.exe\" https://tvtcc.example/WebApi/Tvt \"%1\" -no_host_verification \"a b\"", command.GetValue(""));
       }
+      using (var defaultIcon = Registry.ClassesRoot.OpenSubKey(@"tvt\DefaultIcon")) {
+        Assert.Equal("\"" + AppUtil.GetProcessFile() + "\",1", defaultIcon.GetValue(""));
+      }
       Assert.True(RegistryUtil.IsProtocolHandlerInstalled());
 
       RegistryUtil.UninstallProtocolHandler();
