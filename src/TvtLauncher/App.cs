@@ -37,7 +37,7 @@ namespace TvtLauncher
                 // Mode flags are matched case-insensitively.
                 switch (args[0].ToLower())
                 {
-                    case "-cloud":
+                    case AppUtil.OPTION_CLOUD:
                         // The flag plus at least four values; with fewer, the help window is
                         // shown.
                         if (args.Length >= 5)
@@ -47,7 +47,7 @@ namespace TvtLauncher
                         }
                         break;
 
-                    case "-local":
+                    case AppUtil.OPTION_LOCAL:
                         // The flag plus at least three values; with fewer, the help window is
                         // shown.
                         if (args.Length >= 4)
@@ -57,15 +57,15 @@ namespace TvtLauncher
                         }
                         break;
 
-                    case "-setup":
+                    case AppUtil.OPTION_SETUP:
                         new SetupWindow(AppUtil.RemoveFirst(args)).Show();
                         return;
 
-                    case "-install":
+                    case AppUtil.OPTION_INSTALL:
                         DoSilent(() => Install(AppUtil.RemoveFirst(args)));
                         return;
                        
-                    case "-uninstall":
+                    case AppUtil.OPTION_UNINSTALL:
                         DoSilent(() => Uninstall());
                         return;
                 }

@@ -9,7 +9,7 @@ namespace TvtLauncher {
       UninstallProtocolHandler();
       var launcher = AppUtil.GetProcessFile();
       // "%1" is replaced by the clicked link; extra arguments are appended quoted after it.
-      var command = AppUtil.ToCommand(launcher, "-local", tvtExe, tvtUrl, "\"%1\"");
+      var command = AppUtil.ToCommand(launcher, AppUtil.OPTION_LOCAL, tvtExe, tvtUrl, "\"%1\"");
       foreach (var a in otherArgs) {
         command += " " + AppUtil.Quote(a);
       }
