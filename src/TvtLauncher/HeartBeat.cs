@@ -14,8 +14,8 @@ namespace TvtLauncher {
         /// <summary>
         /// The interval is given in seconds; 5 becomes a 5000 ms wait.
         /// </summary>
-        public HeartBeat(Action action, int secounds) {
-            _timeout = secounds * 1000;
+        public HeartBeat(Action action, int seconds) {
+            _timeout = seconds * 1000;
             _thread  = new Thread(new ThreadStart(Run));
             _action  = action;
             // The thread starts in the constructor, so the first action runs one interval later.
