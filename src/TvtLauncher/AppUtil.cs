@@ -1,8 +1,6 @@
 using System;
-using System.Linq;
 using System.Diagnostics;
 using System.IO;
-using System.Windows.Controls;
 using System.Security.Principal;
 
 namespace TvtLauncher {

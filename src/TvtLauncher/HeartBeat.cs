@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Controls;
 using System.Threading;
 
 namespace TvtLauncher {
@@ -16,7 +15,7 @@ namespace TvtLauncher {
         /// </summary>
         public HeartBeat(Action action, int seconds) {
             _timeout = seconds * 1000;
-            _thread  = new Thread(new ThreadStart(Run));
+            _thread  = new Thread(Run);
             _action  = action;
             // The thread starts in the constructor, so the first action runs one interval later.
             _thread.Start();

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Windows.Controls;
 
 namespace TvtLauncher {
     public partial class HelpWindow {

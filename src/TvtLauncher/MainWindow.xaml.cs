@@ -39,7 +39,7 @@ namespace TvtLauncher {
     public T Log<T>(string description, Func<T> action) {
       // Assigned on the UI thread, so result updates below rely on dispatcher ordering to see it
       // set.
-      var log = (LogEvent)null;
+      LogEvent log = null;
       this.Dispatcher.BeginInvoke(new Action(() => {
         log = new LogEvent();
         log.SetLogMessage(description);
@@ -48,12 +48,12 @@ namespace TvtLauncher {
       }));
       try {
         // Runs on the calling thread, not the UI thread, so long tasks do not block the window.
-        var f = action.Invoke();
+        var result = action.Invoke();
         this.Dispatcher.BeginInvoke(new Action(() => {
           log?.SetLogResult(true);
           this.TerminalSV.ScrollToBottom();
         }));
-        return f;
+        return result;
       } catch (Exception e) {
         this.Dispatcher.BeginInvoke(new Action(() => {
           log?.SetLogResult(false);

@@ -61,9 +61,9 @@ namespace TvtLauncher {
       if (isInstall) {
         // Re-checked here because the path may have come from the file dialog.
         if (AppUtil.CheckFile(this.tvtExe)) {
-          GuiUtil.ShutDown(new Action(() => {
+          GuiUtil.ShutDown(() => {
             RegistryUtil.InstallProtocolHandler(this.tvtExe, this.tvtUrl, this.otherArgs);
-          }), "Installation successfully completed!", "Installation failed!");
+          }, "Installation successfully completed!", "Installation failed!");
         } else {
           var fileDialog = new Microsoft.Win32.OpenFileDialog();
           fileDialog.Filter = "TVT Executable|TVT.exe";
@@ -76,9 +76,9 @@ namespace TvtLauncher {
           }
         }
       } else {
-        GuiUtil.ShutDown(new Action(() => {
+        GuiUtil.ShutDown(() => {
           RegistryUtil.UninstallProtocolHandler();
-        }), "Uninstall successfully completed!", "Uninstall failed!");
+        }, "Uninstall successfully completed!", "Uninstall failed!");
       }
     }
 

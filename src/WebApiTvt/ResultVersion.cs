@@ -1,5 +1,3 @@
-using System;
-
 namespace WebApiTvt {
     /// <summary>
     /// HeartBeatInMinutes is in minutes, while HeartBeat takes seconds, so a caller must convert.
